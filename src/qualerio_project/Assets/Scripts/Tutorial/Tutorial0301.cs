@@ -1,0 +1,34 @@
+using System.Collections;
+
+namespace QUALERIO
+{
+    public class Tutorial0301 : TutorialBase
+    {
+        public Tutorial0301() : base("0301")
+        {
+        }
+
+        public override void Start()
+        {
+            base.Start();
+            _mainCont = Continuation.Start(Main());
+        }
+
+        public override void Exit()
+        {
+            base.Exit();
+        }
+
+        private IEnumerator Main()
+        {
+            yield return Continuation.WaitForNextContinuation(Task());
+            Exit();
+        }
+
+        private IEnumerator Task()
+        {
+            yield return Continuation.WaitForSeconds(0.7f, GameTimerManager.Instance.Mgr);
+            yield return Continuation.WaitForNextContinuation(WaitForUI("0301", false));
+        }
+    }
+}
