@@ -68,12 +68,12 @@ public class UITutorial : MonoBehaviour {
 
     private Text FindTextComponent(string goName)
     {
-        return GameObject.Find(_tutorialRootPath + "/" + _id + "/" + goName).GetComponentInChildren<Text>();
+        return _transform.Find(_id + "/" + goName).GetComponentInChildren<Text>();
     }
 
     private GameObject FindCurrentTutorialGO()
     {
-        return GameObject.Find(_tutorialRootPath + "/" + _id);
+        return _transform.Find(_id).gameObject;
     }
 
     private void HideAll()

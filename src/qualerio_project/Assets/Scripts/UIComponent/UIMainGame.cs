@@ -202,7 +202,7 @@ public class UIMainGame : MonoBehaviour
     private string GetLoveText()
     {
         int count = ConfigTableController<ConfigTableLoveWords>.Instance.Count;
-        string id = UnityEngine.Random.Range(1, count).ToString();
+        string id = UnityEngine.Random.Range(1, count + 1).ToString();
         if (nearestTextIDs.Contains(id))
         {
             return GetLoveText();

@@ -41,6 +41,7 @@ public class LevelBtn : MonoBehaviour, IPointerDownHandler, IPointerUpHandler {
     
     private void Set(int Index,int levelname)
     {
+        btn.onClick.RemoveAllListeners();
         if (Index == 0)
         {
             bg.sprite = Resources.Load<Sprite>("Texture/LevelSelectNew/Unlock");

@@ -1,0 +1,6 @@
+public class ObstacleData
+{
+    public int type;
+    public int x;
+    public int y;
+}
