@@ -106,12 +106,7 @@ public static class Engine
     }
 
     // Destroys every object, kept ones too, as a restart of the host.
-    public static void Clear()
-    {
-        roots.ToList().ForEach(t => Object.Destroy(t.gameObject));
-        routines.Clear();
-        pendingScene = null;
-    }
+    public static void Clear() => roots.ToList().ForEach(t => Object.Destroy(t.gameObject));
 
     // The plain render: a line per object active in the hierarchy, then this frame's GUI labels.
     public static string Render()

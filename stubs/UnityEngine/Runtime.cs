@@ -130,10 +130,7 @@ public struct Vector3(float x, float y, float z)
     public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
 }
 
-public struct Quaternion
-{
-    public float x, y, z, w;
-}
+public struct Quaternion { }
 
 public struct Rect
 {
