@@ -191,9 +191,8 @@ public static class Player
         });
         Button("Return", ui.successUI.transform, ui.Exit);
         ui.successUI.SetActive(false);
-        ui.failUI = Label("FailUI", ui.transform, "积木用完了，再试一次");
-        ui.failUI.AddComponent<Button>();
-        ui.failUI.AddComponent<Animator>();
+        ui.failUI = Add("FailUI", ui.transform, typeof(Button));
+        Label("Tip", ui.failUI.transform, "积木用完了，再试一次").AddComponent<Animator>();
         ui.failUI.SetActive(false);
     }
 

@@ -210,6 +210,7 @@ public class GameTests
         Assert.Contains(Game + "ForShot/LoveText \"" + UIMainGame.I.successUI.GetComponent<Text>().text + "\"", shot);
         Assert.Contains("/NiuLangZhiNv", shot);
         Assert.DoesNotContain("ItemWrapper", shot);
+        Assert.DoesNotContain("UIShot", shot);
         Assert.DoesNotContain("/NiuLangZhiNv", Engine.Render());
     }
 

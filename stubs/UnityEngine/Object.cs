@@ -93,7 +93,7 @@ public class GameObject : Object
     {
         T found = GetComponent<T>();
         foreach (Transform child in transform.children)
-            if (found == null && child.gameObject.activeSelf)
+            if (found == null && child.gameObject.activeInHierarchy)
                 found = child.gameObject.GetComponentInChildren<T>();
         return found;
     }

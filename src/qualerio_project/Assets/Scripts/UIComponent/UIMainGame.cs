@@ -259,7 +259,7 @@ public class UIMainGame : MonoBehaviour
 
     public void ShowFailUI()
     {
-        failUI.GetComponentInChildren<Animator>().Play(string.Empty, -1, 0);
         failUI.SetActive(true);
+        failUI.GetComponentInChildren<Animator>().Play(string.Empty, -1, 0);
     }
 }
