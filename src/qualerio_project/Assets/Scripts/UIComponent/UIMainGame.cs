@@ -220,7 +220,7 @@ public class UIMainGame : MonoBehaviour
 
     public void ShowSuccessUI()
     {
-        Text Text = successUI.GetComponentInChildren<Text>();
+        Text text = successUI.GetComponentInChildren<Text>();
         Transform nextLevel = successUI.transform.FindChild("nextLevel");
         Transform returnDesktop = successUI.transform.FindChild("Return");
         if (WorkFlow.I.isEndLevel())
@@ -233,13 +233,13 @@ public class UIMainGame : MonoBehaviour
             nextLevel.gameObject.SetActive(true);
             returnDesktop.gameObject.SetActive(false);
         }
-        Text.text = GetLoveText();
-        var c = Text.color;
+        text.text = GetLoveText();
+        var c = text.color;
         c.a = 0.1f;
-        Text.color = c;
+        text.color = c;
         successUI.SetActive(true);
         successUI.GetComponentInChildren<Animator>().Play(string.Empty, -1, 0);
-        Text.DOFade(1, 10);
+        text.DOFade(1, 10);
     }
 
     private string FillRightZero(string str,int resultLength)
